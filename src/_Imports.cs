@@ -1,0 +1,2 @@
+using System.Net.Http;
+using System.Net.Http.Json;
