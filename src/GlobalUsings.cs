@@ -11,8 +11,6 @@ global using Microsoft.Extensions.DependencyInjection;
 global using Microsoft.Extensions.Logging;
 
 global using Jalnovik.Blazor.WebEmbedded.FacebookJSInterop;
-global using Jalnovik.Blazor.WebEmbedded.TikTokJSInterop;
-global using Jalnovik.Blazor.WebEmbedded.InstagramJSInterop;
 
 using System.Diagnostics.CodeAnalysis;
 
@@ -20,5 +18,3 @@ using Jalnovik.Blazor.JSInterop;
 using Jalnovik.ComponentModel.Blazor;
 
 using Jalnovik.Blazor.WebEmbedded.FacebookJSInterop;
-using Jalnovik.Blazor.WebEmbedded.InstagramJSInterop;
-using Jalnovik.Blazor.WebEmbedded.TikTokJSInterop;

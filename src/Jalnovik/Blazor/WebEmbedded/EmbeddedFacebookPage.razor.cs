@@ -49,7 +49,7 @@ public class EmbeddedFacebookPage : ComponentBase
 
     private Dictionary<string, object> GetFacebookAttributes()
     {
-        return FacebookAttributeBuilder.BuildWidthHeightAttributes(FacebookWidth, FacebookHeight, 350);
+        return FacebookJSInterop.FacebookAttributeBuilder.BuildWidthHeightAttributes(FacebookWidth, FacebookHeight, 350);
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder)

@@ -46,7 +46,7 @@ public class EmbeddedFacebookPost : ComponentBase
 
     private Dictionary<string, object> GetFacebookAttributes()
     {
-        return FacebookAttributeBuilder.BuildWidthAttributes(FacebookWidth, 350);
+        return FacebookJSInterop.FacebookAttributeBuilder.BuildWidthAttributes(FacebookWidth, 350);
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder)

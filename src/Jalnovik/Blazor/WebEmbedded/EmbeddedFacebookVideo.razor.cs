@@ -45,7 +45,7 @@ public class EmbeddedFacebookVideo : ComponentBase
 
     private Dictionary<string, object> GetFacebookAttributes()
     {
-        return FacebookAttributeBuilder.BuildWidthAttributes(FacebookWidth, 350);
+        return FacebookJSInterop.FacebookAttributeBuilder.BuildWidthAttributes(FacebookWidth, 350);
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder __builder)

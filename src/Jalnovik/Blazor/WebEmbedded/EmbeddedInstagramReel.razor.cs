@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
-using Jalnovik.Blazor.WebEmbedded.InstagramJSInterop;
 using Jalnovik.ComponentModel.Blazor;
 
 namespace Jalnovik.Blazor.WebEmbedded;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
-using Jalnovik.Blazor.WebEmbedded.TikTokJSInterop;
 using Jalnovik.ComponentModel.Blazor;
 
 namespace Jalnovik.Blazor.WebEmbedded;

@@ -90,7 +90,7 @@ public class WebEmbeddedJSRuntime : IWebEmbedded, IAsyncDisposable
             
             // Called once, with no readiness check. The call runs as soon as the script load
             // returns.
-            await jsModule.InvokeVoidAsync("embedTiktok", cancellationToken).ConfigureAwait(false);
+            await jsModule.InvokeVoidAsync("embedTikTok", cancellationToken).ConfigureAwait(false);
         }
 
         public async ValueTask EmbedTwitterPost(
