@@ -15,12 +15,13 @@ namespace Jalnovik.Blazor.JSInterop;
 public static partial class BlazorBrowserUtils
 {
     private const string ES6ModuleName = "WebEmbeddedJS";
+    private const string ES6ModuleUrl = "../_content/Jalnovik.Blazor.WebEmbedded/dist/js/JSInteropAdapter.bundle.js";
 
     public static async Task<bool> LoadJavaScriptFileAsync(string src, string type, bool loadAsync, bool ensureUnique, ILogger logger)
     {
         try
         {
-            await JSHost.ImportAsync(ES6ModuleName, "../_content/Jalnovik.Blazor.WebEmbedded/dist/js/JSInteropAdapter.bundle.js").ConfigureAwait(false);
+            await JSHost.ImportAsync(ES6ModuleName, ES6ModuleUrl).ConfigureAwait(false);
             // A unique script already in the page is left as it is; otherwise another tag is added.
             await JS_LoadScriptAsync(src, type, false, loadAsync, !ensureUnique, false).ConfigureAwait(false);
             return true;
@@ -36,7 +37,7 @@ public static partial class BlazorBrowserUtils
     {
         try
         {
-            await JSHost.ImportAsync(ES6ModuleName, "../_content/Jalnovik.Blazor.WebEmbedded/dist/js/JSInteropAdapter.bundle.js").ConfigureAwait(false);
+            await JSHost.ImportAsync(ES6ModuleName, ES6ModuleUrl).ConfigureAwait(false);
             await JS_UnloadScriptAsync(src).ConfigureAwait(false);
             return true;
         }
