@@ -50,13 +50,10 @@ export async function embedInstagramPost() {
   globalThis.instgrm.Embeds.process();
 }
 
-// TikTok's embed.js scans the page's blockquotes when it runs, so its tag is injected again.
+// TikTok's embed.js scans the page's blockquotes when it runs, so its tag is injected again,
+// without waiting for it to load.
 export async function embedTikTok() {
-  scriptsOf(TikTokEmbed).forEach((old) => old.remove());
-  const script = document.createElement('script');
-  script.src = TikTokEmbed;
-  script.async = true;
-  document.head.appendChild(script);
+  loadScript(TikTokEmbed, 'text/javascript', false, true, true, true).catch(() => {});
 }
 
 export async function isTwitterReady() {
