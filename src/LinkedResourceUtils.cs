@@ -19,10 +19,10 @@ internal static class LinkedResourceUtils
     {
         var type = enumValue.GetType();
         // A value that matches no named member, such as a combined flags value, makes the lookup
-        // return an empty array, so indexing it throws.
+        // return an empty array, so it yields no attribute.
         var memInfo = type.GetMember(enumValue.ToString());
-        var attribute = memInfo[0].GetCustomAttributes<T>(false);
+        var attribute = memInfo.FirstOrDefault()?.GetCustomAttributes<T>(false);
 
-        return attribute.FirstOrDefault();
+        return attribute?.FirstOrDefault();
     }
 }

@@ -10,9 +10,9 @@ public class HelperTests : WebEmbeddedTestContext
     [Fact]
     public void FacebookAttributeBuilderUsesPositiveSizesAndLeavesWidthOutWithNoDefault()
     {
-        Assert.Equal(new Dictionary<string, object> { ["data-width"] = "600", ["data-height"] = "300" }, FacebookAttributeBuilder.BuildWidthHeightAttributes(600, 300, 350));
-        Assert.Empty(FacebookAttributeBuilder.BuildWidthHeightAttributes(0, 0, null));
-        Assert.Empty(FacebookAttributeBuilder.BuildWidthAttributes(-1, null));
+        Assert.Equal(new Dictionary<string, object> { ["data-width"] = "600", ["data-height"] = "300" }, FacebookJSInterop.FacebookAttributeBuilder.BuildWidthHeightAttributes(600, 300, 350));
+        Assert.Empty(FacebookJSInterop.FacebookAttributeBuilder.BuildWidthHeightAttributes(0, 0, null));
+        Assert.Empty(FacebookJSInterop.FacebookAttributeBuilder.BuildWidthAttributes(-1, null));
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components;
 using Jalnovik.ComponentModel;
 
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
@@ -47,8 +48,8 @@ internal static class UriUtils
     public static string CreateSmsUri(string body, string phoneNumber="")
     {
         // The "?&" prefix makes the query start with an empty pair before body. The body is
-        // inserted as is, without escaping.
-        body = !string.IsNullOrWhiteSpace(body) ? $"?&body={body}" : string.Empty;
+        // escaped, so "&", "#" and "%" stay part of the message.
+        body = !string.IsNullOrWhiteSpace(body) ? $"?&body={Uri.EscapeDataString(body)}" : string.Empty;
         
         // When a phone number is given, a ";" separates it from the body part, e.g.
         // "sms:123;?&body=hi". Without one the result is "sms:?&body=hi".
@@ -112,8 +113,9 @@ internal static class UriUtils
             // base path instead of being resolved against its last segment.
             var joinedUri = new Uri(baseAddress, joinedPath);
             // ConstructUri keeps the scheme, host and port from the URL but replaces the path and
-            // the query. Any query or fragment already on the base address is discarded.
-            return ConstructUri(joinedUri.AbsoluteUri, joinedUri.AbsolutePath, queryString);
+            // the query. Any query or fragment already on the base address is discarded; a query
+            // on the relative part is kept ahead of the given one.
+            return ConstructUri(joinedUri.AbsoluteUri, joinedUri.AbsolutePath, string.Join('&', new[] { joinedUri.Query.TrimStart('?'), queryString }.Where(s => !string.IsNullOrEmpty(s))));
         }
 
         return ConstructUri(baseAddress.AbsoluteUri, baseAddress.AbsolutePath, queryString);
@@ -161,7 +163,7 @@ internal static class UriUtils
             var joinedUri = new Uri(baseAddress, joinedPath);
             var url = joinedUri.AbsoluteUri;
             var path = joinedUri.AbsolutePath;
-            var query = queryObject?.ToQueryString(flattening) ?? string.Empty;
+            var query = string.Join('&', new[] { joinedUri.Query.TrimStart('?'), queryObject?.ToQueryString(flattening) }.Where(s => !string.IsNullOrEmpty(s)));
             return ConstructUri(url, path, query);
         }
         else
@@ -245,7 +247,7 @@ internal static class UriUtils
             var joinedUri = new Uri(baseAddress, joinedPath);
             var url = joinedUri.AbsoluteUri;
             var path = joinedUri.AbsolutePath;
-            var query = queryDictionary?.CreateQueryString() ?? string.Empty;
+            var query = string.Join('&', new[] { joinedUri.Query.TrimStart('?'), queryDictionary?.CreateQueryString() }.Where(s => !string.IsNullOrEmpty(s)));
             return ConstructUri(url, path, query);
         }
         else
@@ -297,7 +299,7 @@ internal static class UriUtils
         }
 
         var absoluteUri = CreateUri("http://localhost", relativeUri, queryObject, true);
-        return new Uri(absoluteUri.LocalPath + absoluteUri.Query + absoluteUri.Fragment, UriKind.Relative);
+        return new Uri(absoluteUri.AbsolutePath + absoluteUri.Query + absoluteUri.Fragment, UriKind.Relative);
     }
 
     /// <summary>
@@ -314,7 +316,7 @@ internal static class UriUtils
         }
 
         var absoluteUri = CreateUri("http://localhost", relativeUri, queryDictionary);
-        return new Uri(absoluteUri.LocalPath + absoluteUri.Query + absoluteUri.Fragment, UriKind.Relative);
+        return new Uri(absoluteUri.AbsolutePath + absoluteUri.Query + absoluteUri.Fragment, UriKind.Relative);
     }
 
     /// <summary>
@@ -786,8 +788,9 @@ internal static class UriUtils
 
         // Keys are written as given and only values are escaped with Uri.EscapeDataString. Entries
         // with a blank key, or a value whose ToString() is null or whitespace, are dropped, so a
-        // value of false or 0 is kept but "" is not.
-        return string.Join("&", properties.Where(kvp => !string.IsNullOrWhiteSpace(kvp.Key) && !string.IsNullOrWhiteSpace(properties[kvp.Key]?.ToString())).Select(kvp => kvp.Key + "=" + Uri.EscapeDataString(properties[kvp.Key]?.ToString() ?? string.Empty)));
+        // value of false or 0 is kept but "" is not. A collection gives one pair per item, e.g.
+        // "Tags=a&Tags=b", by the same rule.
+        return string.Join("&", properties.Where(kvp => !string.IsNullOrWhiteSpace(kvp.Key) && !string.IsNullOrWhiteSpace(properties[kvp.Key]?.ToString())).SelectMany(kvp => (properties[kvp.Key] is IEnumerable values and not string ? values.Cast<object?>() : [properties[kvp.Key]]).Where(value => !string.IsNullOrWhiteSpace(value?.ToString())).Select(value => kvp.Key + "=" + Uri.EscapeDataString(value?.ToString() ?? string.Empty))));
     }
 
 
@@ -811,10 +814,10 @@ internal static class UriUtils
             // by ToDictionary use the plain property names.
             var attribute = pr.GetCustomAttributes(typeof(JsonPropertyNameAttribute), true).FirstOrDefault() as JsonPropertyNameAttribute;
             var jsonName = attribute?.Name ?? pr.Name;
-            // With flattening, every class-typed property other than string is walked recursively
-            // and its leaves are keyed as "parent.child", e.g. Paging.Size=20 gives
-            // "Paging.Size=20". Without flattening the value's ToString() is used as is.
-            if (flattening && pr.PropertyType.IsClass && pr.PropertyType != typeof(string))
+            // With flattening, every class-typed property other than a string or a collection is
+            // walked recursively and its leaves are keyed as "parent.child", e.g. Paging.Size=20
+            // gives "Paging.Size=20". Otherwise the value is used as is.
+            if (flattening && pr.PropertyType.IsClass && pr.PropertyType != typeof(string) && pr.GetValue(obj, null) is not IEnumerable)
             {
                 var nestedObj = pr.GetValue(obj, null);
                 var nestedDict = nestedObj?.ToDictionary(flattening);
@@ -868,7 +871,7 @@ internal static class UriUtils
         var propertyInfoArray = obj?.GetType().GetProperties().Where(x => x.CanRead && x.GetValue(obj, null) != null);
         foreach (var prop in propertyInfoArray ?? [])
         {
-            if (flattening && prop.PropertyType.IsClass && prop.PropertyType != typeof(string))
+            if (flattening && prop.PropertyType.IsClass && prop.PropertyType != typeof(string) && prop.GetValue(obj, null) is not IEnumerable)
             {
                 object? nestedObj = prop.GetValue(obj, null);
                 var nestedDict = nestedObj?.ToDictionary(flattening);
