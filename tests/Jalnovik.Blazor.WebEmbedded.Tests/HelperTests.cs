@@ -1,5 +1,4 @@
 using Jalnovik.Blazor.JSInterop;
-using Jalnovik.Blazor.WebEmbedded.FacebookJSInterop;
 using Microsoft.Extensions.Logging;
 using Log = Jalnovik.ComponentModel.Blazor.Logging.LoggerExtensions;
 
