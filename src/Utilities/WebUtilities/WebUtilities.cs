@@ -480,9 +480,9 @@ internal static class UriUtils
 
         // 相対URIの場合の処理
         var originalString = uri.ToString();
-        var questionMarkIndex = originalString.Contains('?', StringComparison.OrdinalIgnoreCase) ? "&" : "?";
+        var separator = originalString.Contains('?', StringComparison.OrdinalIgnoreCase) ? "&" : "?";
 
-        return new Uri(originalString + questionMarkIndex + appendQueryString, UriKind.Relative);
+        return new Uri(originalString + separator + appendQueryString, UriKind.Relative);
     }
     public static Uri AppendQuery(this Uri uri, string appendQueryString)
     {

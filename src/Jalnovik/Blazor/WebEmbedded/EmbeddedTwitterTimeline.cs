@@ -13,7 +13,7 @@ namespace Jalnovik.Blazor.WebEmbedded;
 [DomIdParameters]
 public class EmbeddedTwitterTimeline : ComponentBase, IDomIdParameters, IInlineStyleParameters
 {
-    private const string TwitterTweetClass = "twitter-timeline";
+    private const string TwitterTimelineClass = "twitter-timeline";
 
     [Inject]
     private IWebEmbedded WebEmbedded
@@ -151,7 +151,7 @@ public class EmbeddedTwitterTimeline : ComponentBase, IDomIdParameters, IInlineS
         __builder.AddAttribute(5, "id", Id);
         // The anchor gets no href. The profile URI reaches the provider only through the call in
         // OnAfterRenderAsync.
-        __builder.AddAttribute(6, "class", TwitterTweetClass);
+        __builder.AddAttribute(6, "class", TwitterTimelineClass);
         __builder.AddElementReferenceCapture(7, __value => ElementReference = __value);
         __builder.CloseElement();
         __builder.CloseElement();
