@@ -52,18 +52,18 @@ public class EmbeddedFacebookPage : ComponentBase
         return FacebookJSInterop.FacebookAttributeBuilder.BuildWidthHeightAttributes(FacebookWidth, FacebookHeight, 350);
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "class", "fb-page");
-        __builder.AddAttribute(2, "data-tabs", "timeline");
-        __builder.AddAttribute(3, "data-href", PageUri);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "fb-page");
+        builder.AddAttribute(2, "data-tabs", "timeline");
+        builder.AddAttribute(3, "data-href", PageUri);
 
         // Explicitly set the width and height if specified
         var attributes = GetFacebookAttributes();
 
         // Only data-width and, when FacebookHeight is positive, data-height are added here.
-        __builder.AddMultipleAttributes(4, attributes);
-        __builder.CloseElement();
+        builder.AddMultipleAttributes(4, attributes);
+        builder.CloseElement();
     }
 }

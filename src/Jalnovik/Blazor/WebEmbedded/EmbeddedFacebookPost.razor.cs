@@ -49,17 +49,17 @@ public class EmbeddedFacebookPost : ComponentBase
         return FacebookJSInterop.FacebookAttributeBuilder.BuildWidthAttributes(FacebookWidth, 350);
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "class", "fb-post");
-        __builder.AddAttribute(2, "data-href", PostUri);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "fb-post");
+        builder.AddAttribute(2, "data-href", PostUri);
 
         // Explicitly set the width if specified
         var attributes = GetFacebookAttributes();
 
         // This adds data-width only, because posts take no height attribute here.
-        __builder.AddMultipleAttributes(3, attributes);
-        __builder.CloseElement();
+        builder.AddMultipleAttributes(3, attributes);
+        builder.CloseElement();
     }
 }

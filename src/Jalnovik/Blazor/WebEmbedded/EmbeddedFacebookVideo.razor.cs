@@ -48,18 +48,18 @@ public class EmbeddedFacebookVideo : ComponentBase
         return FacebookJSInterop.FacebookAttributeBuilder.BuildWidthAttributes(FacebookWidth, 350);
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "class", "fb-video");
-        __builder.AddAttribute(2, "data-href", VideoUri);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "fb-video");
+        builder.AddAttribute(2, "data-href", VideoUri);
         // This is a fixed string value, not a parameter, so every video allows full screen.
-        __builder.AddAttribute(3, "data-allowfullscreen", "true");
+        builder.AddAttribute(3, "data-allowfullscreen", "true");
 
         // Explicitly set the width if specified
         var attributes = GetFacebookAttributes();
 
-        __builder.AddMultipleAttributes(4, attributes);
-        __builder.CloseElement();
+        builder.AddMultipleAttributes(4, attributes);
+        builder.CloseElement();
     }
 }

@@ -187,31 +187,31 @@ public class EmbeddedIFrame : ComponentBase, IAsyncDisposable, IInlineStyleParam
         return builder.ToString();
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // The indicator is rendered beside the iframe, not in place of it, so the iframe can load
         // while the indicator shows. A null LoadingIndicator renders nothing.
         if (!iframeLoaded)
         {
-            __builder!.AddContent(0, LoadingIndicator);
+            builder!.AddContent(0, LoadingIndicator);
         }
 
-        __builder.OpenElement(1, "iframe");
-        __builder.AddAttribute(2, "src", Src);
+        builder.OpenElement(1, "iframe");
+        builder.AddAttribute(2, "src", Src);
         // Width and Height go both into attributes and into the inline style. In the browser the
         // style value takes precedence.
-        __builder.AddAttribute(3, "width", Width);
-        __builder.AddAttribute(4, "height", Height);
-        __builder.AddAttribute(5, "style", GenerateInlineStyle());
+        builder.AddAttribute(3, "width", Width);
+        builder.AddAttribute(4, "height", Height);
+        builder.AddAttribute(5, "style", GenerateInlineStyle());
         // An empty Allow still renders as allow="", because only null values are left out.
-        __builder.AddAttribute(6, "allow", Allow);
+        builder.AddAttribute(6, "allow", Allow);
         // These are added after the explicit attributes, so a captured src, width, height, style
         // or allow replaces the value set above.
-        __builder.AddMultipleAttributes(7, AdditionalAttributes);
+        builder.AddMultipleAttributes(7, AdditionalAttributes);
 
         // This is added last, so the component's load handler wins over any onload captured in
         // AdditionalAttributes.
-        __builder.AddAttribute(8, "onload", EventCallback.Factory.Create<ProgressEventArgs>(this, IFrameLoaded));
-        __builder.CloseElement();
+        builder.AddAttribute(8, "onload", EventCallback.Factory.Create<ProgressEventArgs>(this, IFrameLoaded));
+        builder.CloseElement();
     }
 }

@@ -102,21 +102,21 @@ public class EmbeddedInstagramPost : ComponentBase, IInlineStyleParameters
         return builder.ToString();
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
 
         // A null CssClasses leaves the class attribute out of the rendered markup.
-        __builder.AddAttribute(2, "class", CssClasses);
+        builder.AddAttribute(2, "class", CssClasses);
         // This blockquote has no inline style of its own, so its size comes only from the wrapper.
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", "instagram-media");
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", "instagram-media");
         // Added without a value, so it renders as a bare boolean attribute.
-        __builder.AddAttribute(5, "data-instgrm-captioned");
-        __builder.AddAttribute(6, "data-instgrm-permalink", PostUri);
-        __builder.AddAttribute(7, "data-instgrm-version", "14");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddAttribute(5, "data-instgrm-captioned");
+        builder.AddAttribute(6, "data-instgrm-permalink", PostUri);
+        builder.AddAttribute(7, "data-instgrm-version", "14");
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

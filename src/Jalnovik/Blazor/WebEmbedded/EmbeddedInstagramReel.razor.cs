@@ -102,23 +102,23 @@ public class EmbeddedInstagramReel : ComponentBase, IInlineStyleParameters
         return builder.ToString();
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
 
         // A null CssClasses leaves the class attribute out of the rendered markup.
-        __builder.AddAttribute(2, "class", CssClasses);
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", "instagram-media");
+        builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", "instagram-media");
         // Added without a value, so it renders as a bare boolean attribute.
-        __builder.AddAttribute(5, "data-instgrm-captioned");
-        __builder.AddAttribute(6, "data-instgrm-permalink", PostUri);
-        __builder.AddAttribute(7, "data-instgrm-version", "14");
+        builder.AddAttribute(5, "data-instgrm-captioned");
+        builder.AddAttribute(6, "data-instgrm-permalink", PostUri);
+        builder.AddAttribute(7, "data-instgrm-version", "14");
         // This style is fixed and separate from the wrapper's style parameters. Because of
         // min-width:326px, a wrapper narrower than that will not make the blockquote any narrower.
-        __builder.AddAttribute(8, "style", " background:#FFF; border:0; border-radius:3px; box-shadow:0 0 1px 0 rgba(0,0,0,0.5),0 1px 10px 0 rgba(0,0,0,0.15); margin: 1px; max-width:540px; min-width:326px; padding:0; width:99.375%; width:-webkit-calc(100% - 2px); width:calc(100% - 2px);");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddAttribute(8, "style", " background:#FFF; border:0; border-radius:3px; box-shadow:0 0 1px 0 rgba(0,0,0,0.5),0 1px 10px 0 rgba(0,0,0,0.15); margin: 1px; max-width:540px; min-width:326px; padding:0; width:99.375%; width:-webkit-calc(100% - 2px); width:calc(100% - 2px);");
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

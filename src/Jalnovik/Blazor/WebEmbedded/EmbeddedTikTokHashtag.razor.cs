@@ -98,24 +98,24 @@ public class EmbeddedTikTokHashtag : ComponentBase, IInlineStyleParameters
         return builder.ToString();
     }
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
 
-        __builder.AddAttribute(2, "class", CssClasses);
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", "tiktok-embed");
+        builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", "tiktok-embed");
         // HashTag is appended unchanged after the tag path. A leading "#" or a space would carry
         // into the cite value as it is.
-        __builder.AddAttribute(5, "cite", "https://www.tiktok.com/tag/" + HashTag);
-        __builder.AddAttribute(6, "data-tag-id", HashTag);
-        __builder.AddAttribute(7, "data-embed-from", "embed_page");
-        __builder.AddAttribute(8, "data-embed-type", "tag");
+        builder.AddAttribute(5, "cite", "https://www.tiktok.com/tag/" + HashTag);
+        builder.AddAttribute(6, "data-tag-id", HashTag);
+        builder.AddAttribute(7, "data-embed-from", "embed_page");
+        builder.AddAttribute(8, "data-embed-type", "tag");
         // Caps the embed at 780px and keeps it at least 288px wide, whatever the wrapper's size.
-        __builder.AddAttribute(9, "style", "max-width:780px; min-width:288px;");
-        __builder.AddMarkupContent(10, "<section></section>");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddAttribute(9, "style", "max-width:780px; min-width:288px;");
+        builder.AddMarkupContent(10, "<section></section>");
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

@@ -118,23 +118,23 @@ public class EmbeddedTikTokProfile : ComponentBase, IInlineStyleParameters
 
     #endregion
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Sequence numbers must stay constant literals at each call site, because Blazor's diffing
         // matches frames by them.
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
-        __builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.AddAttribute(2, "class", CssClasses);
 
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", "tiktok-embed");
-        __builder.AddAttribute(5, "cite", "https://www.tiktok.com/@" + UniqueId);
-        __builder.AddAttribute(6, "data-unique-id", UniqueId);
-        __builder.AddAttribute(7, "data-embed-from", "embed_page");
-        __builder.AddAttribute(8, "data-embed-type", "creator");
-        __builder.AddAttribute(9, "style", "max-width:780px; min-width:288px;");
-        __builder.AddMarkupContent(10, "<section></section>");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", "tiktok-embed");
+        builder.AddAttribute(5, "cite", "https://www.tiktok.com/@" + UniqueId);
+        builder.AddAttribute(6, "data-unique-id", UniqueId);
+        builder.AddAttribute(7, "data-embed-from", "embed_page");
+        builder.AddAttribute(8, "data-embed-type", "creator");
+        builder.AddAttribute(9, "style", "max-width:780px; min-width:288px;");
+        builder.AddMarkupContent(10, "<section></section>");
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

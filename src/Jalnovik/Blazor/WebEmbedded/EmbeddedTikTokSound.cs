@@ -143,22 +143,22 @@ public class EmbeddedTikTokSound : ComponentBase, IInlineStyleParameters
 
     #endregion
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
-        __builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.AddAttribute(2, "class", CssClasses);
 
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", "tiktok-embed");
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", "tiktok-embed");
         // cite carries the URI exactly as passed, while data-music-id carries only the parsed ID.
-        __builder.AddAttribute(5, "cite", SoundUri);
-        __builder.AddAttribute(6, "data-music-id", SoundId);
-        __builder.AddAttribute(7, "data-embed-from", "embed_page");
-        __builder.AddAttribute(8, "data-embed-type", "music");
-        __builder.AddAttribute(9, "style", "max-width:780px; min-width:288px;");
-        __builder.AddMarkupContent(10, "<section></section>");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddAttribute(5, "cite", SoundUri);
+        builder.AddAttribute(6, "data-music-id", SoundId);
+        builder.AddAttribute(7, "data-embed-from", "embed_page");
+        builder.AddAttribute(8, "data-embed-type", "music");
+        builder.AddAttribute(9, "style", "max-width:780px; min-width:288px;");
+        builder.AddMarkupContent(10, "<section></section>");
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

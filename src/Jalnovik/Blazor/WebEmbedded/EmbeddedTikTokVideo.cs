@@ -143,22 +143,22 @@ public class EmbeddedTikTokVideo : ComponentBase, IInlineStyleParameters
 
     #endregion
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
-        __builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.AddAttribute(2, "class", CssClasses);
 
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", "tiktok-embed");
-        __builder.AddAttribute(5, "cite", VideoUri);
-        __builder.AddAttribute(6, "data-video-id", VideoId);
-        __builder.AddAttribute(7, "data-embed-from", "embed_page");
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", "tiktok-embed");
+        builder.AddAttribute(5, "cite", VideoUri);
+        builder.AddAttribute(6, "data-video-id", VideoId);
+        builder.AddAttribute(7, "data-embed-from", "embed_page");
         // This embed uses different width bounds from the profile and sound embeds and sets no
         // data-embed-type.
-        __builder.AddAttribute(8, "style", "max-width:605px; min-width:325px;");
-        __builder.AddMarkupContent(9, "<section></section>");
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddAttribute(8, "style", "max-width:605px; min-width:325px;");
+        builder.AddMarkupContent(9, "<section></section>");
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

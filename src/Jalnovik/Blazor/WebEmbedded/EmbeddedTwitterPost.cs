@@ -137,27 +137,27 @@ public class EmbeddedTwitterPost : ComponentBase, IDomIdParameters, IInlineStyle
         set;
     } = Guid.CreateVersion7().ToString("D");
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Sequence numbers must stay constant literals at each call site, because Blazor's diffing
         // matches frames by them.
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
-        __builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.AddAttribute(2, "class", CssClasses);
 
         // The markup is a blockquote holding a paragraph with a single anchor. The anchor has an
         // href but no text.
-        __builder.OpenElement(3, "blockquote");
-        __builder.AddAttribute(4, "class", TwitterTweetClass);
-        __builder.AddAttribute(5, "id", Id);
-        __builder.OpenElement(6, "p");
-        __builder.AddAttribute(7, "lang", "en");
-        __builder.AddAttribute(8, "dir", "ltr");
-        __builder.OpenElement(9, "a");
-        __builder.AddAttribute(10, "href", PostUri);
-        __builder.CloseElement();
-        __builder.CloseElement();
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.OpenElement(3, "blockquote");
+        builder.AddAttribute(4, "class", TwitterTweetClass);
+        builder.AddAttribute(5, "id", Id);
+        builder.OpenElement(6, "p");
+        builder.AddAttribute(7, "lang", "en");
+        builder.AddAttribute(8, "dir", "ltr");
+        builder.OpenElement(9, "a");
+        builder.AddAttribute(10, "href", PostUri);
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }

@@ -134,26 +134,26 @@ public class EmbeddedTwitterTimeline : ComponentBase, IDomIdParameters, IInlineS
         set;
     } = Guid.CreateVersion7().ToString("D");
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "style", GenerateInlineStyle());
-        __builder.AddAttribute(2, "class", CssClasses);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "style", GenerateInlineStyle());
+        builder.AddAttribute(2, "class", CssClasses);
 
         // Twitter is trashing these embeds, so we're providing this fallback
-        __builder.AddMarkupContent(3, "<p>This service is temporarily unavailable and has not yet been fixed by X (Twitter).</p>\n    ");
+        builder.AddMarkupContent(3, "<p>This service is temporarily unavailable and has not yet been fixed by X (Twitter).</p>\n    ");
 
         // The notice paragraph above is rendered on every render, without a condition, and comes
         // before the anchor.
-        __builder.OpenElement(4, "a");
+        builder.OpenElement(4, "a");
         // This Id is the same value passed to EmbedTwitterTimeline, so it should be unique on the
         // page.
-        __builder.AddAttribute(5, "id", Id);
+        builder.AddAttribute(5, "id", Id);
         // The anchor gets no href. The profile URI reaches the provider only through the call in
         // OnAfterRenderAsync.
-        __builder.AddAttribute(6, "class", TwitterTimelineClass);
-        __builder.AddElementReferenceCapture(7, __value => ElementReference = __value);
-        __builder.CloseElement();
-        __builder.CloseElement();
+        builder.AddAttribute(6, "class", TwitterTimelineClass);
+        builder.AddElementReferenceCapture(7, value => ElementReference = value);
+        builder.CloseElement();
+        builder.CloseElement();
     }
 }
