@@ -11,10 +11,3 @@ global using Microsoft.Extensions.DependencyInjection;
 global using Microsoft.Extensions.Logging;
 
 global using Jalnovik.Blazor.WebEmbedded.FacebookJSInterop;
-
-using System.Diagnostics.CodeAnalysis;
-
-using Jalnovik.Blazor.JSInterop;
-using Jalnovik.ComponentModel.Blazor;
-
-using Jalnovik.Blazor.WebEmbedded.FacebookJSInterop;

@@ -100,7 +100,7 @@ internal static class UriUtils
             throw new ArgumentException("relativeUri must be relative URI", nameof(relativeUri));
         }
 
-        if ((object)relativeUri is not null)
+        if (relativeUri is not null)
         {
 
             // The base path keeps no trailing slash and the relative part no leading slash, so
@@ -156,7 +156,7 @@ internal static class UriUtils
             throw new ArgumentException("relativeUri must be relative URI", nameof(relativeUri));
         }
 
-        if ((object)relativeUri is not null)
+        if (relativeUri is not null)
         {
             var segments = new[] { baseAddress.AbsolutePath.TrimEnd('/'), relativeUri.ToString().TrimStart('/') };
             var joinedPath = string.Join("/", segments.Where(s => !string.IsNullOrWhiteSpace(s)));
@@ -240,7 +240,7 @@ internal static class UriUtils
             throw new ArgumentException("relativeUri must be relative URI", nameof(relativeUri));
         }
 
-        if ((object)relativeUri is not null)
+        if (relativeUri is not null)
         {
             var segments = new[] { baseAddress.AbsolutePath.TrimEnd('/'), relativeUri.ToString().TrimStart('/') };
             var joinedPath = string.Join("/", segments.Where(s => !string.IsNullOrWhiteSpace(s)));
@@ -642,9 +642,8 @@ internal static class UriUtils
         }
 
         var newPathString = pathString.Replace(oldValue, newValue, comparisonType);
-        string newQueryString = queryString;
 
-        var newUriString = newPathString + newQueryString;
+        var newUriString = newPathString + queryString;
 
         var newUri = new Uri(newUriString, UriKind.Relative);
 
@@ -703,9 +702,8 @@ internal static class UriUtils
             queryString = string.Empty;
         }
 
-        string newPathString = pathString;
         var newQueryString = queryString.Replace(oldValue, newValue, comparisonType);
-        var newUriString = newPathString + newQueryString;
+        var newUriString = pathString + newQueryString;
 
         var newUri = new Uri(newUriString, UriKind.Relative);
         return newUri;
@@ -835,8 +833,7 @@ internal static class UriUtils
         
         // An object with no usable properties yields an empty string, which callers treat as "no
         // query".
-        var result = dictionary.Count < 1 ? string.Empty : dictionary.CreateQueryString();
-        return result;
+        return dictionary.Count < 1 ? string.Empty : dictionary.CreateQueryString();
     }
 
     /// <summary>

@@ -193,7 +193,7 @@ public class EmbeddedIFrame : ComponentBase, IAsyncDisposable, IInlineStyleParam
         // while the indicator shows. A null LoadingIndicator renders nothing.
         if (!iframeLoaded)
         {
-            builder!.AddContent(0, LoadingIndicator);
+            builder.AddContent(0, LoadingIndicator);
         }
 
         builder.OpenElement(1, "iframe");

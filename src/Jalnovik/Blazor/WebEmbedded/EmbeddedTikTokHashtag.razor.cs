@@ -33,7 +33,7 @@ public class EmbeddedTikTokHashtag : ComponentBase, IInlineStyleParameters
     }
 
     [Parameter]
-    public string? Width { get; set; } = default!;
+    public string? Width { get; set; }
 
     /// <summary>
     /// Defaults to "100%" so the wrapper stays inside its container. An empty string drops the
@@ -43,16 +43,16 @@ public class EmbeddedTikTokHashtag : ComponentBase, IInlineStyleParameters
     public string MaxWidth { get; set; } = "100%";
 
     [Parameter]
-    public string? MaxHeight { get; set; } = default!;
+    public string? MaxHeight { get; set; }
 
     [Parameter]
-    public string? Height { get; set; } = default!;
+    public string? Height { get; set; }
 
     [Parameter]
-    public string? Padding { get; set; } = default!;
+    public string? Padding { get; set; }
 
     [Parameter]
-    public string? Margin { get; set; } = default!;
+    public string? Margin { get; set; }
 
     [Parameter]
     public string? CssClasses { get; set; }

@@ -43,7 +43,7 @@ public static class FacebookAttributeBuilder
         }
         else if (defaultWidth is not null)
         {
-            attributes["data-width"] = defaultWidth.ToString()!;
+            attributes["data-width"] = defaultWidth.ToString();
         }
 
         return attributes;
