@@ -17,7 +17,7 @@ namespace Jalnovik.Blazor.WebEmbedded;
 [InlineStyleParameters]
 public partial class EmbeddedXPost : ComponentBase, IAsyncDisposable {
 
-  const string TwitterWidgetJs = "https://platform.twitter.com/widgets.js";
+  const string TwitterWidgetJs = WebEmbeddedScriptUrls.Twitter.Widget;
   const string TwitterTweetClass = "twitter-tweet";
 
   [Inject]

@@ -40,7 +40,7 @@ public partial class WebEmbeddedJSHost : IWebEmbedded
         // Loading the network script must come after the module import and before the readiness
         // poll, because the poll inspects globals this script defines.
         await domFileInjector.LoadJavaScriptFileAsync(
-            "https://connect.facebook.net/en_US/sdk.js#xfbml=1&version=v23.0",
+            WebEmbeddedScriptUrls.Facebook.Sdk,
             cancellationToken: cancellationToken
         ).ConfigureAwait(false);
 
@@ -63,7 +63,7 @@ public partial class WebEmbeddedJSHost : IWebEmbedded
         await InitializeJsModuleAsync(cancellationToken).ConfigureAwait(false);
 
         await domFileInjector.LoadJavaScriptFileAsync(
-            "https://www.instagram.com/embed.js",
+            WebEmbeddedScriptUrls.Instagram.Embed,
             cancellationToken: cancellationToken
         ).ConfigureAwait(false);
 
@@ -84,7 +84,7 @@ public partial class WebEmbeddedJSHost : IWebEmbedded
         await InitializeJsModuleAsync(cancellationToken).ConfigureAwait(false);
 
         await domFileInjector.LoadJavaScriptFileAsync(
-            "https://www.tiktok.com/embed.js",
+            WebEmbeddedScriptUrls.TikTok.Embed,
             cancellationToken: cancellationToken
         ).ConfigureAwait(false);
 
@@ -104,7 +104,7 @@ public partial class WebEmbeddedJSHost : IWebEmbedded
         // Unlike the other networks, the Twitter script is removed and loaded again on each call.
         // Without this, the widgets would not render again after in-page navigation.
         await domFileInjector.LoadJavaScriptFileAsync(
-            "https://platform.twitter.com/widgets.js",
+            WebEmbeddedScriptUrls.Twitter.Widget,
             forceReload: true, // Must force-reload for ASP.NET SPA navigation context
             remove: true, // Recommended cleanup because Twitter's script accumulates globally
             cancellationToken: cancellationToken
@@ -131,7 +131,7 @@ public partial class WebEmbeddedJSHost : IWebEmbedded
         await InitializeJsModuleAsync(cancellationToken).ConfigureAwait(false);
 
         await domFileInjector.LoadJavaScriptFileAsync(
-            "https://platform.twitter.com/widgets.js",
+            WebEmbeddedScriptUrls.Twitter.Widget,
             forceReload: true, // Must force-reload for ASP.NET SPA navigation context
             remove: true, // Recommended cleanup because Twitter's script accumulates globally
             cancellationToken: cancellationToken
